@@ -33,6 +33,11 @@ public class AdManager: MonoBehaviour
             MIVEFEN.MoPubLib.AdManagerBase<MIVEFEN.MoPub.Implementation.AdManager200>.InterstitialReceiveFailedEvent += InterstitialReceiveFailed;
             MIVEFEN.MoPubLib.AdManagerBase<MIVEFEN.MoPub.Implementation.AdManager200>.InterstitialReceivedEvent += InterstitialAdReceived;
             MIVEFEN.MoPubLib.AdManagerBase<MIVEFEN.MoPub.Implementation.AdManager200>.InterstitialDismissedEvent += InterstitialAdClosed;
+            MIVEFEN.MoPubLib.AdManagerBase<MIVEFEN.MoPub.Implementation.AdManager200>.RewardedVideoReceiveFailedEvent += VideoAdReceiveFailed;
+            MIVEFEN.MoPubLib.AdManagerBase<MIVEFEN.MoPub.Implementation.AdManager200>.RewardedVideoReceivedEvent += VideoAdReceived;
+            MIVEFEN.MoPubLib.AdManagerBase<MIVEFEN.MoPub.Implementation.AdManager200>.RewardedVideoDismissedEvent += VideoInterstitialAdClosed;
+            MIVEFEN.MoPubLib.AdManagerBase<MIVEFEN.MoPub.Implementation.AdManager200>.RewardedVideoFinishedEvent += VideoAdFinished;
+            MIVEFEN.MoPubLib.AdManagerBase<MIVEFEN.MoPub.Implementation.AdManager200>.InterstitialShowFailedEvent += InterstitialShowFailedEvent;
         }
     }
 

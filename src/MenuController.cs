@@ -35,6 +35,7 @@ public class MenuController : MonoBehaviour, IEscapeBackable {
 	void Awake() {
 		instance = this;
 		Global.Init();
+		gcDeniedPopup.GetComponent<PopupGPS>().Init();
 		// The car-select pane is set up here even though it starts hidden, so it is ready before
 		// the first switch to it.
 		carSelectPane.Init();

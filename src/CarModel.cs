@@ -1,0 +1,8 @@
+public enum CarModel {
+	Blaze,
+	Bullet,
+	R18,
+	Sunstorm,
+	Tsunami,
+	Vice
+}

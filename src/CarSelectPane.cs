@@ -1,0 +1,62 @@
+using UnityEngine;
+
+public class CarSelectPane : Pane, IEscapeBackable {
+	
+	const int OpponentCount = 3;
+	
+	public TextMesh
+		carNameDisplay;
+	
+	CarModel
+		model;
+	
+	/// <summary>
+	/// Called by MenuController while the pane is still hidden; shows the first car.
+	/// </summary>
+	public void Init() {
+		SelectCar(0);
+	}
+	
+	void OnEnable() {
+		EscapeButtonHandler.Register(this);
+	}
+	
+	void OnDisable() {
+		EscapeButtonHandler.Deregister(this);
+	}
+	
+	void SelectCar(int carNum) {
+		// Wraps both ways over the CarModel values.
+		int count = System.Enum.GetValues(typeof(CarModel)).Length;
+		model = (CarModel)((carNum + count) % count);
+		carNameDisplay.text = model.ToString().ToUpper();
+	}
+	
+	void SwapCar(int step) {
+		AudioControl.instance.Play(SoundType.CarSwap);
+		SelectCar((int)model + step);
+	}
+	
+	#region actions
+	void CarLeftAction() {
+		SwapCar(-1);
+	}
+	
+	void CarRightAction() {
+		SwapCar(1);
+	}
+	
+	void ContinueAction() {
+		Global.raceData = new RaceData(new CarInfo(model, 0), OpponentCount);
+		MenuController.instance.ContinueFromCarSelect();
+	}
+	
+	void BackAction() {
+		MenuController.instance.BackFromCarSelect();
+	}
+	#endregion
+	
+	public void EscapeButtonAction() {
+		BackAction();
+	}
+}
