@@ -48,10 +48,11 @@ namespace UnityEngine
 		{
 			if (prefabs.TryGetValue(path, out var p)) return p;
 			if (!prefabMakers.TryGetValue(path, out var make)) return null;
+			int first = objects.Count;
 			building++;
 			p = make();
 			building--;
-			if (p is GameObject go) MarkPrefab(go);
+			foreach (var go in objects.Skip(first).Where(o => o.transform.parent == null).ToArray()) MarkPrefab(go);
 			return prefabs[path] = p;
 		}
 
@@ -81,9 +82,9 @@ namespace UnityEngine
 				if (result is IEnumerator e && name == "Start") return StartCoroutine((MonoBehaviour)c, e);
 				return result;
 			}
-			catch (TargetInvocationException e)
+			catch (Exception e)
 			{
-				Log("Exception in " + c.GetType().Name + "." + name + ": " + e.InnerException);
+				Log("Exception in " + c.GetType().Name + "." + name + ": " + (e.InnerException ?? e));
 				return null;
 			}
 		}

@@ -77,7 +77,7 @@ namespace UnityEngine
 		{
 			if (transform is RectTransform) return;
 			var old = transform;
-			var rt = new RectTransform { gameObject = this, localPosition = old.localPosition, localScale = old.localScale, localEulerAngles = old.localEulerAngles, parent = old.parent, children = old.children };
+			var rt = new RectTransform { gameObject = this, localPosition = old.localPosition, localScale = old.localScale, localEulerAngles = old.localEulerAngles, parent_ = old.parent, children = old.children };
 			components[0] = rt;
 			if (old.parent != null) old.parent.children[old.parent.children.IndexOf(old)] = rt;
 			foreach (var ch in rt.children) ch.parent = rt;
