@@ -30,7 +30,7 @@ namespace MIVEFEN.MoPubLib
 		static void LoadInterstitial() { interstitialReady = Fill; (Fill ? InterstitialReceivedEvent : InterstitialReceiveFailedEvent)?.Invoke(); }
 		static void LoadVideo() { videoReady = Fill; (Fill ? RewardedVideoReceivedEvent : RewardedVideoReceiveFailedEvent)?.Invoke(); }
 
-		protected static void NextFrame(System.Action a) { System.Action h = null; h = () => { Host.EveryFrame -= h; a(); }; Host.EveryFrame += h; }
+		protected static void NextFrame(System.Action a) { int frame = Host.frameCount; System.Action h = null; h = () => { if (Host.frameCount == frame) return; Host.EveryFrame -= h; a(); }; Host.EveryFrame += h; }
 
 		public static void CreateStandardBanner()
 		{

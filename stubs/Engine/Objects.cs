@@ -80,7 +80,7 @@ namespace UnityEngine
 			var rt = new RectTransform { gameObject = this, localPosition = old.localPosition, localScale = old.localScale, localEulerAngles = old.localEulerAngles, parent_ = old.parent, children = old.children };
 			components[0] = rt;
 			if (old.parent != null) old.parent.children[old.parent.children.IndexOf(old)] = rt;
-			foreach (var ch in rt.children) ch.parent = rt;
+			foreach (var ch in rt.children) ch.parent_ = rt;
 		}
 
 		public Renderer renderer => GetComponent<Renderer>();
