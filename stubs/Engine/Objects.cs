@@ -136,9 +136,7 @@ namespace UnityEngine
 		internal List<Transform> children = new List<Transform>();
 
 		public Transform parent { get => parent_; set => SetParent(value, true); }
-		public int childCount => children.Count;
 		public Transform root => parent_ == null ? this : parent_.root;
-		public Transform GetChild(int i) => children[i];
 		public Vector3 lossyScale => parent_ == null ? localScale : Vector3.Scale(parent_.lossyScale, localScale);
 		public Vector3 position
 		{
@@ -207,10 +205,8 @@ namespace UnityEngine
 		public void InvokeRepeating(string methodName, float time, float repeatRate) => Host.invokes.Add(new Host.Invocation { target = this, method = methodName, at = Time.time + time, repeat = repeatRate });
 		public void CancelInvoke() => Host.invokes.RemoveAll(i => i.target == this);
 		public void CancelInvoke(string methodName) => Host.invokes.RemoveAll(i => i.target == this && i.method == methodName);
-		public bool IsInvoking(string methodName) => Host.invokes.Exists(i => i.target == this && i.method == methodName);
 		public Coroutine StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine);
 		public Coroutine StartCoroutine(string methodName) => Host.StartCoroutine(this, (IEnumerator)Host.Call(this, methodName));
-		public void StopAllCoroutines() => Host.coroutines.ForEach(c => { if (c.owner == this) c.done = true; });
 	}
 
 	public class YieldInstruction { }

@@ -148,10 +148,7 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) => Host.Log(message?.ToString());
-		public static void LogError(object message) => Host.Log("Error: " + message);
 	}
-
-	public class GUILayoutOption { }
 
 	public static class GUI
 	{
@@ -162,9 +159,9 @@ namespace UnityEngine
 
 	public static class GUILayout
 	{
-		public static bool Button(string text, params GUILayoutOption[] options) => Host.GuiButton(text);
+		public static bool Button(string text) => Host.GuiButton(text);
 		public static void Space(float pixels) { }
-		public static void BeginHorizontal(params GUILayoutOption[] options) { }
+		public static void BeginHorizontal() { }
 		public static void EndHorizontal() { }
 	}
 
