@@ -90,6 +90,7 @@ namespace UnityEngine
 		}
 
 		static IEnumerable<MonoBehaviour> Behaviours(GameObject go) => go.components.OfType<MonoBehaviour>().ToArray();
+		static MonoBehaviour[] ActiveBehaviours() => objects.Where(o => o.activeInHierarchy).SelectMany(Behaviours).ToArray();
 
 		internal static void Wake(Component c)
 		{
@@ -239,7 +240,7 @@ namespace UnityEngine
 			Time.time += Time.deltaTime;
 			Input.anyKey = touched;
 			guiLabels.Clear();
-			var live = objects.Where(o => o.activeInHierarchy).SelectMany(Behaviours).ToArray();
+			var live = ActiveBehaviours();
 			foreach (var b in live)
 				if (b.enabled && !b.started && !b.dead) { b.started = true; Call(b, "Start"); }
 			if (Time.timeScale > 0)
@@ -255,7 +256,7 @@ namespace UnityEngine
 				else if (c.frame != frameCount && Ready(c)) Step(c);
 			}
 			EveryFrame?.Invoke();
-			foreach (var b in objects.Where(o => o.activeInHierarchy).SelectMany(Behaviours).ToArray())
+			foreach (var b in ActiveBehaviours())
 				if (b.enabled && !b.dead) Call(b, "OnGUI");
 			clickLabel = null;
 			escapePressed = touched = false;
@@ -305,7 +306,7 @@ namespace UnityEngine
 			building--;
 			Application.loadedLevelName = scene;
 			foreach (var go in objects.Skip(first).Where(o => o.transform.parent == null).ToArray()) Activate(go);
-			foreach (var b in objects.Where(o => o.activeInHierarchy).SelectMany(Behaviours).ToArray())
+			foreach (var b in ActiveBehaviours())
 				Call(b, "OnLevelWasLoaded", sceneOrder.IndexOf(scene));
 			if (op != null) op.isDone = true;
 			Log("level " + scene + " loaded");
