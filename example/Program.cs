@@ -1,4 +1,4 @@
-// The host's part: builds the scenes, loads "Loader" (or the scene named as the argument), then takes typed commands as the touch screen.
+// The host's part: builds the scenes, loads "Loader" (or the scene named as the argument) after the settings typed first, then takes typed commands as the touch screen.
 using System;
 using System.IO;
 using UnityEngine;
@@ -9,7 +9,6 @@ public static class Program
 	{
 		PlayerPrefs.path = Path.Combine(AppContext.BaseDirectory, "player.prefs");
 		Scenes.Register();
-		Host.Load(args.Length > 0 ? args[0] : "Loader");
-		Host.RunAll(Console.In);
+		Host.RunAll(Console.In, args.Length > 0 ? args[0] : "Loader");
 	}
 }

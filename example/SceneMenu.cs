@@ -96,8 +96,8 @@ public static partial class Scenes
 		B("CarBackButton", ct, car, "BackAction");
 		var bar = Quad("SpeedBar", ct, "StatBar").gameObject;
 		bar.AddComponent<MeshFilter>().mesh = new Mesh { name = "BarQuad", vertices = new[] { new Vector3(0, 0), new Vector3(0, 1), new Vector3(1, 0), new Vector3(1, 1) } };
-		bar.AddComponent<MeshBar>();
-		var stats = Add<StatBars>("HandlingBars", ct);
+		car.speedBar = bar.AddComponent<MeshBar>();
+		var stats = car.handlingBars = Add<StatBars>("HandlingBars", ct);
 		stats.bars = new GameObject[4];
 		for (int i = 0; i < 4; i++) stats.bars[i] = Quad("HandlingBar" + i, stats.transform, "StatBar").gameObject;
 

@@ -49,13 +49,14 @@ public static partial class Scenes
 		ui.exitOverlay = Obj("ExitOverlay", hud, false);
 		Btn("ConfirmExitButton", ui.exitOverlay.transform, ui, "ConfirmExitAction");
 		Btn("CancelExitButton", ui.exitOverlay.transform, ui, "CancelExitAction");
+		Btn("RestartButton", ui.exitOverlay.transform, ui, "RaceAgain");
 		ui.ingameHelp = Quad("IngameHelp", hud, "IngameHelp", false).gameObject;
 		ui.firstTimeHelp = Add<FirstTimeHelp>("FirstTimeHelp", hud);
 		Btn("HelpCloseButton", ui.firstTimeHelp.transform, ui.firstTimeHelp, "CloseAction");
-		ui.tutorialLabels = Label("TutorialLabels", hud, "TILT TO STEER").gameObject;
+		ui.tutorialLabels = Label("TutorialLabels", hud, "TILT TO STEER", false).gameObject;
 		var s = gc.steeringSlider = Add<SteeringSlider>("SteeringSlider", hud);
 		s.indicator = Obj("SteeringIndicator", s.transform).transform;
-		s.wheel = Obj("SteeringWheel", hud).transform;
+		s.wheel = Obj("SteeringWheel", s.transform).transform;
 		s.mainCam = cam;
 		s.startX = -2;
 		s.endX = 2;

@@ -51,6 +51,8 @@ public class AdManager: MonoBehaviour
 
     void InterstitialShowFailedEvent()
     {
+        if (AudioListener.pause)
+            AudioControl.instance.Unmute();
         if (onAdClose != null)
             onAdClose();
     }
@@ -103,6 +105,18 @@ public class AdManager: MonoBehaviour
         }
     }
 
+    void RequestInterstitialAgain()
+    {
+        if (!PlayerData.premiumVersion)
+            MIVEFEN.MoPubLib.AdManagerBase<MIVEFEN.MoPub.Implementation.AdManager200>.RequestInterstitial();
+    }
+
+    void RequestVideoAd()
+    {
+        if (!PlayerData.premiumVersion)
+            MIVEFEN.MoPubLib.AdManagerBase<MIVEFEN.MoPub.Implementation.AdManager200>.RequestRewardedVideo();
+    }
+
     void InterstitialReceiveFailed()
     {
         Invoke("RequestInterstitialAgain", 30f);
@@ -122,6 +136,9 @@ public class AdManager: MonoBehaviour
         // Calls onAdClose when the interstitial closes, so the flow that was waiting on the ad can
         // continue.
         Invoke("RefreshVideoAd", 2f);
+        // Only ShowAd mutes; an interstitial shown elsewhere leaves the audio as it is.
+        if (AudioListener.pause)
+            AudioControl.instance.Unmute();
         if (onAdClose != null)
             onAdClose();
     }
@@ -156,21 +173,24 @@ public class AdManager: MonoBehaviour
 
     /// <summary>
     /// Entry ads are used only when onlyInGame is false and one is ready. Otherwise the in-game ad
-    /// is tried. If nothing is shown, the callback runs immediately so callers never hang.
+    /// is tried. If nothing is shown, the callback runs immediately so callers never hang. A premium
+    /// player gets no ad. The audio is muted while the interstitial is on screen.
     /// </summary>
     public static void ShowAd(System.Action onCLose, bool onlyInGame = true)
     {
         onAdClose = onCLose;
 
-        if (MIVEFEN.MoPubLib.AdManagerBase<MIVEFEN.MoPub.Implementation.AdManager200>.IsInterstitialReady() && !onlyInGame)
+        if (!PlayerData.premiumVersion && MIVEFEN.MoPubLib.AdManagerBase<MIVEFEN.MoPub.Implementation.AdManager200>.IsInterstitialReady() && !onlyInGame)
         {
             onAdClose = onCLose;
+            AudioControl.instance.Mute();
             MIVEFEN.MoPub.Implementation.AdManager200.ShowEntryAd();
             return;
         }
-        else if (MIVEFEN.MoPub.Implementation.AdManager200.ShowInGameAd())
+        else if (!PlayerData.premiumVersion && MIVEFEN.MoPub.Implementation.AdManager200.ShowInGameAd())
         {
             onAdClose = onCLose;
+            AudioControl.instance.Mute();
             return;
         }
         else if (onCLose != null)

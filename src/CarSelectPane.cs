@@ -7,6 +7,17 @@ public class CarSelectPane : Pane, IEscapeBackable {
 	public TextMesh
 		carNameDisplay;
 	
+	public MeshBar
+		speedBar;
+	
+	public StatBars
+		handlingBars;
+	
+	// Each car's speed and handling, from 0 to 1, in CarModel order.
+	static readonly float[]
+		speeds = { 0.6f, 0.75f, 0.95f, 0.7f, 0.85f, 0.9f },
+		handlings = { 0.8f, 0.55f, 1f, 0.7f, 0.6f, 0.45f };
+	
 	CarModel
 		model;
 	
@@ -30,6 +41,8 @@ public class CarSelectPane : Pane, IEscapeBackable {
 		int count = System.Enum.GetValues(typeof(CarModel)).Length;
 		model = (CarModel)((carNum + count) % count);
 		carNameDisplay.text = model.ToString().ToUpper();
+		speedBar.SetProgress(speeds[(int)model]);
+		handlingBars.SetProgress(handlings[(int)model]);
 	}
 	
 	void SwapCar(int step) {

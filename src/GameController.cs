@@ -77,6 +77,14 @@ public class GameController : MonoBehaviour
     {
         if (!racing || other.transform.root != playerCar.transform)
             return;
+        // The race runs along the finish line's forward direction, against it on a reversed track;
+        // a crossing against the race direction counts no lap.
+        Vector3 raceDirection = Global.raceData.trackInfo.reverse ? -transform.forward : transform.forward;
+        if (Vector3.Dot(playerCar.rigidbody.velocity, raceDirection) < 0)
+        {
+            uiControl.wrongWayDisplay.Play();
+            return;
+        }
         float lapTime = Time.time - lapStartTime;
         lapStartTime = Time.time;
         if (bestLap == 0 || lapTime < bestLap)
@@ -94,6 +102,9 @@ public class GameController : MonoBehaviour
         if (finished)
             return;
         finished = true;
+        // A finish while paused (the debug Finish Race) ends the pause.
+        Time.timeScale = 1;
+        uiControl.exitOverlay.SetActive(false);
         float totalTime = racing ? Time.time - startTime : 0;
         racing = false;
         StopRecording();

@@ -1,4 +1,4 @@
-// Stands in for the MoPub ad network plugin: no ad is filled until the host says so (`ads on` or AdManager200.Fill).
+// Stands in for the MoPub ad network plugin: no ad is filled until the host says so (`ads on` or AdManager200.Fill); it loads only when asked and answers on the next frame.
 using System.Runtime.CompilerServices;
 using UnityEngine;
 
@@ -20,23 +20,26 @@ namespace MIVEFEN.MoPubLib
 			InterstitialDismissedEvent, InterstitialShowFailedEvent, RewardedVideoReceivedEvent, RewardedVideoReceiveFailedEvent, RewardedVideoDismissedEvent;
 		public static event System.Action<bool> RewardedVideoFinishedEvent, NetworkStateChangedEvent;
 
-		public void Init() { Host.Log("ad: init"); LoadInterstitial(); LoadVideo(); }
+		public void Init() { Host.Log("ad: init"); RequestInterstitial(); RequestRewardedVideo(); }
 
 		public bool ShouldWaitForAd() { return Application.internetReachability != NetworkReachability.NotReachable; }
 
-		protected static void SetFill(bool on) { Fill = on; Host.Log("ad: fill " + (on ? "on" : "off")); if (on) { LoadInterstitial(); LoadVideo(); } }
+		protected static void SetFill(bool on) { Fill = on; Host.Log("ad: fill " + (on ? "on" : "off")); }
 		protected static void NetworkChanged(bool on) { NetworkStateChangedEvent?.Invoke(on); }
 
-		static void LoadInterstitial() { interstitialReady = Fill; (Fill ? InterstitialReceivedEvent : InterstitialReceiveFailedEvent)?.Invoke(); }
-		static void LoadVideo() { videoReady = Fill; (Fill ? RewardedVideoReceivedEvent : RewardedVideoReceiveFailedEvent)?.Invoke(); }
+		public static void RequestInterstitial() { NextFrame(() => { interstitialReady = Fill; (Fill ? InterstitialReceivedEvent : InterstitialReceiveFailedEvent)?.Invoke(); }); }
+		public static void RequestRewardedVideo() { NextFrame(() => { videoReady = Fill; (Fill ? RewardedVideoReceivedEvent : RewardedVideoReceiveFailedEvent)?.Invoke(); }); }
 
 		protected static void NextFrame(System.Action a) { int frame = Host.frameCount; System.Action h = null; h = () => { if (Host.frameCount == frame) return; Host.EveryFrame -= h; a(); }; Host.EveryFrame += h; }
 
 		public static void CreateStandardBanner()
 		{
-			banner = Fill;
-			Host.Log(Fill ? "ad: banner shown" : "ad: banner not filled");
-			(Fill ? BannerReceivedEvent : BannerReceiveFailedEvent)?.Invoke();
+			NextFrame(() =>
+			{
+				banner = Fill;
+				Host.Log(Fill ? "ad: banner shown" : "ad: banner not filled");
+				(Fill ? BannerReceivedEvent : BannerReceiveFailedEvent)?.Invoke();
+			});
 		}
 
 		public static void DestroyBanner()
@@ -55,7 +58,7 @@ namespace MIVEFEN.MoPubLib
 			if (!interstitialReady) { if (failEvent) InterstitialShowFailedEvent?.Invoke(); return false; }
 			interstitialReady = false;
 			Host.Log("ad: " + kind + " interstitial shown");
-			NextFrame(() => { InterstitialDismissedEvent?.Invoke(); LoadInterstitial(); });
+			NextFrame(() => { InterstitialDismissedEvent?.Invoke(); RequestInterstitial(); });
 			return true;
 		}
 
@@ -64,7 +67,7 @@ namespace MIVEFEN.MoPubLib
 			if (!videoReady) { Host.Log("ad: video not ready"); return; }
 			videoReady = false;
 			Host.Log("ad: video shown");
-			NextFrame(() => { RewardedVideoFinishedEvent?.Invoke(true); RewardedVideoDismissedEvent?.Invoke(); LoadVideo(); });
+			NextFrame(() => { RewardedVideoFinishedEvent?.Invoke(true); RewardedVideoDismissedEvent?.Invoke(); RequestRewardedVideo(); });
 		}
 
 		static int games;

@@ -191,7 +191,12 @@ public class MenuTests
 	[Fact]
 	public void Audio_SoundsMusicFadeAndMute()
 	{
-		Menu(trained: true);
+		// Muted while the entry ad is on screen.
+		Run.Start(setup: () => { PlayerData.trainingRaces = 0; MIVEFEN.MoPub.Implementation.AdManager200.Fill = true; });
+		Run.Commands("wait 0.02");
+		Assert.True(AudioListener.pause && AudioListener.volume == 0 && Run.Logged("ad: entry interstitial shown"));
+		Run.Commands("wait 1");
+		Assert.True(!AudioListener.pause && AudioListener.volume == 1);
 		var audio = AudioControl.instance;
 		float music = audio.music.volume;
 		Assert.True(Run.Logged("sound Music plays") && audio.music.isPlaying);
@@ -203,10 +208,6 @@ public class MenuTests
 		Assert.InRange(audio.music.volume / music, 0.4f, 0.55f);
 		Run.Commands("wait 0.2");
 		Assert.True(Run.Logged("sound Music stops") && !audio.music.isPlaying);
-		audio.Mute();
-		Assert.True(AudioListener.pause && AudioListener.volume == 0);
-		audio.Unmute();
-		Assert.True(!AudioListener.pause && AudioListener.volume == 1);
 	}
 
 	[Fact]
@@ -227,17 +228,15 @@ public class MenuTests
 		Menu(trained: true);
 		Run.Commands("tap PlayButton", "tap TiltButton");
 		var mesh = Run.Find<MeshFilter>("SpeedBar").mesh;
-		// Width at progress p: (p + 0.01) * (1 + 0.035), from any earlier progress.
-		foreach (var p in new[] { 0.5f, 1f, 0f })
+		string bars = "";
+		// Blaze, Vice, Blaze: the speed bar's width at progress p is (p + 0.01) * (1 + 0.035), from any earlier progress.
+		foreach (var (p, next) in new[] { (0.6f, "tap CarLeftButton"), (0.9f, "tap CarRightButton"), (0.6f, "") })
 		{
-			Run.Find<MeshBar>("SpeedBar").SetProgress(p);
 			Assert.All(mesh.vertices.Select((v, k) => v.x - k / 2 * (p + 0.01f) * 1.035f), d => Assert.InRange(d, -1e-4f, 1e-4f));
+			bars += Run.Find<StatBars>("HandlingBars").bars.Count(b => b.activeSelf);
+			Run.Commands(next);
 		}
-		var stats = Run.Find<StatBars>("HandlingBars");
-		stats.SetProgress(0.74f);
-		Assert.Equal("HandlingBar0 HandlingBar1", string.Join(" ", stats.bars.Where(b => b.activeSelf).Select(b => b.name)));
-		stats.SetProgress(1);
-		Assert.All(stats.bars, b => Assert.True(b.activeSelf));
+		Assert.Equal("313", bars);
 	}
 
 	// A device that cannot tilt skips the controls popup, even with a training race left: that race is one lap

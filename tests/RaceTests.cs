@@ -29,7 +29,7 @@ public class RaceTests
 	[Fact] // 13
 	public void HudRunsTheTrainingRace()
 	{
-		Run.Start();
+		Run.Start(setup: () => MIVEFEN.MoPub.Implementation.AdManager200.Fill = true);
 		Run.Commands("wait 1", "tap PlayButton", "tap TiltButton", "wait 1");
 		Car.position = new Vector3(5, 0, 0);
 		Run.Commands("tap ResetCarButton");
@@ -70,7 +70,7 @@ public class RaceTests
 		Run.Commands("tap CancelExitButton", "wait 0.1");
 		Assert.True(!On("ExitOverlay") && Time.timeScale == 1 && Text("TimeDisplay") != time);
 		var loader = UI.loader;
-		Run.Commands("ads on", "tap MenuButton", "tap ConfirmExitButton", "wait 0.1");
+		Run.Commands("tap MenuButton", "tap ConfirmExitButton", "wait 0.1");
 		Assert.True(loader.activeSelf && Run.Logged("ad: in-game interstitial shown"));
 		Assert.True(On("PlayButton") && Time.timeScale == 1);
 	}
@@ -197,14 +197,29 @@ public class RaceTests
 		Assert.Equal(0, PlayerPrefs.GetInt("TrainingRaces"));
 	}
 
-	[Fact] // 18
-	public void WrongWayBlinksSixTimes()
+	[Fact] // 13, 17: the pause's restart runs the race again; a finish while paused ends the pause.
+	public void PauseRestartsAndAFinishEndsIt()
 	{
-		Training();
-		UI.wrongWayDisplay.Play();
-		string seen = "0";
-		for (int i = 0; i < 20; i++, Run.Commands("wait 0.25"))
+		Regular(null, "tap CarContinueButton");
+		Run.Commands("tap MenuButton", "tap RestartButton", "wait 2");
+		Assert.True(Time.timeScale == 1 && Run.Output.ToString().Split("level Monza loaded").Length == 3);
+		Run.Commands("tap MenuButton", "click Finish Race");
+		Assert.True(Time.timeScale == 1 && !On("ExitOverlay") && On("RaceFinishedOverlay"));
+	}
+
+	[Theory] // 18: a crossing against the race direction blinks the warning and counts no lap; a reversed track runs the other way.
+	[InlineData("TrackButton0", "0 0 -10", "0 0 10")]
+	[InlineData("TrackButton2", "0 0 10", "0 0 -10")]
+	public void WrongWayCrossingWarnsAndCountsNoLap(string track, string wrong, string right)
+	{
+		Regular(() => PlayerPrefs.SetInt("PremiumVersion", 1), "tap CarContinueButton", "tap " + track);
+		Run.Commands("wait 2", "velocity PlayerCar(Clone) " + wrong, "trigger FinishLine PlayerCar(Clone)");
+		string seen = "";
+		for (int i = 0; i < 16; i++, Run.Commands("wait 0.25"))
 			seen = Add(seen, UI.wrongWayDisplay.renderer.enabled ? "1" : "0");
 		Assert.Equal("0101010", seen);
+		Assert.Equal("LAP 1/3", Text("LapDisplay"));
+		Run.Commands("velocity PlayerCar(Clone) " + right, "trigger FinishLine PlayerCar(Clone)");
+		Assert.Equal("LAP 2/3", Text("LapDisplay"));
 	}
 }

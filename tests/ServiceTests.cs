@@ -54,13 +54,11 @@ public class ServiceTests
 	[Fact]
 	public void LoaderExampleOpensTheMenuAndWaitsAtMostFiveSecondsForTheEntryAd()
 	{
-		Run.Start("LoaderExample");
+		Run.Start("LoaderExample", () => AdManager200.Fill = true);
 		Run.Find<InstantVideo>("InstantVideo").SetCanShow(false);
-		Run.Commands("wait 1");
-		Assert.True(Run.Logged("level MenuSceneExample loaded"));
-		Assert.Equal("4", Run.Find<Text>("WaitLabel").text);
-		Run.Commands("ads on", "wait 0.1");
-		Assert.Equal(1, Count("ad: entry interstitial shown"));
+		Run.Commands("wait 0.1");
+		var log = Run.Output.ToString();
+		Assert.InRange(log.IndexOf("level MenuSceneExample loaded"), 0, log.IndexOf("ad: entry interstitial shown"));
 		Assert.False(On("LoaderExample"));
 		Assert.True(InstantVideo.instance.canShow);
 
@@ -164,7 +162,7 @@ public class ServiceTests
 		Run.Commands("wait 1", "tap UnlockButton", "wait 0.1");
 		Assert.False(On("RestoreButton"));
 		Assert.Equal(1, Count("ad: banner hidden"));
-		Run.Commands("tap StoreBackButton");
+		Run.Commands("tap StoreBackButton", "wait 0.02");
 		Assert.False(On("StorePage"));
 		Assert.Equal(2, Count("ad: banner shown"));
 
@@ -174,10 +172,13 @@ public class ServiceTests
 	}
 
 	[Fact]
-	public void AdsShowTheBannerAndTheAdAfterARace()
+	public void AdsRetryAfterAFailedLoadAndShowTheBannerAndTheAdAfterARace()
 	{
-		Run.Start(setup: () => AdManager200.Fill = true);
-		Run.Commands("wait 1");
+		Run.Start();
+		Run.Commands("wait 1", "ads on", "wait 29");
+		Assert.False(AdManager200.IsInterstitialReady());
+		Run.Commands("wait 0.1");
+		Assert.True(AdManager200.IsInterstitialReady() && AdManager200.IsRewardedVideoReady());
 		Assert.Equal(1, Count("ad: banner shown"));
 		Run.Commands("tap PlayButton", "tap TiltButton", "wait 2");
 		Assert.Equal(1, Count("ad: banner hidden"));
@@ -198,15 +199,18 @@ public class ServiceTests
 		Assert.Equal(1, Count("ad: banner shown"));
 		Run.Commands("tap UnlockButton");
 		AdManager200.CreateStandardBanner();
+		Run.Commands("wait 0.02");
 		Assert.Equal(2, Count("ad: banner hidden"));
 
 		Run.Start();
 		Run.Commands("wait 1", "tap UnlockButton", "ads on", "wait 31");
 		Assert.Equal(0, Count("ad: banner shown"));
 
-		Run.Start(setup: () => { AdManager200.Fill = true; PlayerData.premiumVersion = true; });
-		Run.Commands("wait 1");
-		Assert.False(Run.Logged("ad: banner"));
+		// A premium player sees no ad, and a race ends back in the menu.
+		Run.Start(setup: () => { AdManager200.Fill = true; PlayerData.premiumVersion = true; PlayerData.trainingRaces = 0; });
+		Run.Commands("wait 1", "tap PlayButton", "tap TiltButton", "tap CarContinueButton", "tap RaceButton", "wait 2", "click Finish Race", "tap BackToMenuButton", "wait 0.1");
+		Assert.False(Run.Logged("ad: banner") || Run.Logged("interstitial shown"));
+		Assert.True(On("MainPane"));
 	}
 
 	[Fact]
@@ -275,12 +279,12 @@ public class ServiceTests
 	[Fact]
 	public void AdDebugScreenSetsTheDelayAndShowsTheInterstitialAfterIt()
 	{
-		Run.Start("AdDebug");
+		Run.Start("AdDebug", () => AdManager200.Fill = true);
 		Run.Commands("click Delay -5", "click Delay +5", "click Delay +5");
 		Assert.Equal("00:10", Label("AdShowDelay"));
 		Run.Commands("click Delay -5", "wait 0.1");
 		Assert.Equal("00:05", Label("TimeToShow"));
-		Run.Commands("ads on", "click Show Interstitial", "wait 2.1");
+		Run.Commands("click Show Interstitial", "wait 2.1");
 		Assert.Equal("00:02", Label("TimeSinceLastTouch"));
 		Assert.Equal("00:02", Label("TimeToShow"));
 		Run.Commands("click Delay +5", "wait 6");

@@ -14,7 +14,19 @@ namespace UnityEngine
 	{
 		public const float FrameTime = 0.02f;
 		public static TextWriter Out = Console.Out;
-		public static Dictionary<string, Action<string[]>> Commands = new Dictionary<string, Action<string[]>>();
+		// The setting commands: they run no frame, and those typed first take effect before the first scene is built.
+		public static Dictionary<string, Action<string[]>> Commands = new Dictionary<string, Action<string[]>>
+		{
+			["net"] = a =>
+			{
+				Application.internetReachability = a[0] == "on" ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
+				NetworkChanged?.Invoke(a[0] == "on");
+			},
+			["screen"] = a => (Screen.width, Screen.height) = (int.Parse(a[0]), int.Parse(a[1])),
+			["platform"] = a => Application.platform = Enum.Parse<RuntimePlatform>(a[0]),
+			["device"] = a => SystemInfo.deviceModel = a[0],
+			["sensors"] = a => SystemInfo.supportsGyroscope = SystemInfo.supportsAccelerometer = a[0] == "on",
+		};
 		public static event Action<bool> NetworkChanged;
 		public static event Action EveryFrame;
 		public static bool quitRequested;
@@ -240,6 +252,7 @@ namespace UnityEngine
 			Time.time += Time.deltaTime;
 			Input.anyKey = touched;
 			guiLabels.Clear();
+			EveryFrame?.Invoke();
 			var live = ActiveBehaviours();
 			foreach (var b in live)
 				if (b.enabled && !b.started && !b.dead) { b.started = true; Call(b, "Start"); }
@@ -255,7 +268,6 @@ namespace UnityEngine
 				if (c.done || c.owner.dead || !c.owner.gameObject.activeInHierarchy) { c.done = true; coroutines.Remove(c); }
 				else if (c.frame != frameCount && Ready(c)) Step(c);
 			}
-			EveryFrame?.Invoke();
 			foreach (var b in ActiveBehaviours())
 				if (b.enabled && !b.dead) Call(b, "OnGUI");
 			clickLabel = null;
@@ -329,7 +341,7 @@ namespace UnityEngine
 
 		static float Num(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 
-		// Runs one typed command, then a frame; false once the run should end.
+		// Runs one typed command, then a frame unless it is a setting or `show`; false once the run should end.
 		public static bool Run(string line)
 		{
 			var words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
@@ -340,7 +352,10 @@ namespace UnityEngine
 			{
 				case "quit": return false;
 				case "wait": Wait(Num(words[1])); return !quitRequested;
-				case "show": Show(); return true;
+				case "show":
+					if (rest == "") Show();
+					else if ((target = Expect(rest)) != null) Inspect(target);
+					return true;
 				case "tap":
 					if ((target = Expect(rest)) == null) return true;
 					touched = true;
@@ -373,14 +388,14 @@ namespace UnityEngine
 					if ((target = Expect(words[1])) == null || other == null) return true;
 					Send(target, "OnTriggerEnter", other.GetComponent<Collider>());
 					break;
-				case "net":
-					Application.internetReachability = words[1] == "on" ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
-					NetworkChanged?.Invoke(words[1] == "on");
+				case "velocity":
+					if ((target = Expect(string.Join(" ", words.Skip(1).SkipLast(3)))) == null) return true;
+					target.GetComponent<Rigidbody>().velocity = new Vector3(Num(words[^3]), Num(words[^2]), Num(words[^1]));
 					break;
 				default:
-					if (!Commands.TryGetValue(words[0], out var command)) { Log("unknown command: " + line); return true; }
-					command(words.Skip(1).ToArray());
-					break;
+					if (!Commands.TryGetValue(words[0], out var command)) Log("unknown command: " + line);
+					else command(words.Skip(1).ToArray());
+					return true;
 			}
 			Frame();
 			return !quitRequested;
@@ -398,10 +413,13 @@ namespace UnityEngine
 			foreach (var b in Behaviours(go)) Call(b, message, arg);
 		}
 
-		public static void RunAll(TextReader input)
+		// Loads the scene once the settings typed first have taken effect, then runs the other commands.
+		public static void RunAll(TextReader input, string scene)
 		{
 			string line;
-			while ((line = input.ReadLine()) != null && Run(line)) { }
+			while ((line = input.ReadLine()) != null && Commands.ContainsKey(line.Trim().Split(' ')[0])) Run(line);
+			Load(scene);
+			while (line != null && Run(line)) line = input.ReadLine();
 			PlayerPrefs.Save();
 		}
 
@@ -425,6 +443,29 @@ namespace UnityEngine
 			Log(line);
 			foreach (var ch in go.transform.children.Where(c => c.gameObject.activeSelf)) Show(ch.gameObject, depth + 1);
 		}
+
+		// One object as the engine's inspector shows it: its placement, then each component's public fields.
+		static void Inspect(GameObject go)
+		{
+			var t = go.transform;
+			Log(go.name + ": position " + t.localPosition + ", rotation " + t.localEulerAngles + ", scale " + t.localScale);
+			foreach (var c in go.components.Where(c => !(c is Transform)))
+			{
+				var fields = c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public).Select(f => f.Name + " " + Describe(f.GetValue(c)));
+				if (c is Behaviour b) fields = fields.Prepend("enabled " + b.enabled);
+				Log("  " + c.GetType().Name + ": " + string.Join(", ", fields));
+			}
+		}
+
+		static string Describe(object value) => value switch
+		{
+			null => "none",
+			Material m => m.name + (m.mainTexture is null ? "" : " (" + m.mainTexture.name + ")"),
+			Object o => o.name,
+			Array a => "[" + string.Join(", ", a.Cast<object>().Select(Describe)) + "]",
+			IFormattable f => f.ToString(null, CultureInfo.InvariantCulture),
+			_ => value.ToString(),
+		};
 
 		// Canvas.ForceUpdateCanvases: a Text is as high as its lines, a scroll content as high as its active children with their spacing.
 		internal static void Layout()

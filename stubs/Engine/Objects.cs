@@ -137,6 +137,15 @@ namespace UnityEngine
 
 		public Transform parent { get => parent_; set => SetParent(value, true); }
 		public Transform root => parent_ == null ? this : parent_.root;
+		// (0, 0, 1) turned by the Euler angles; the roll about z leaves it alone.
+		public Vector3 forward
+		{
+			get
+			{
+				double x = localEulerAngles.x * System.Math.PI / 180, y = localEulerAngles.y * System.Math.PI / 180;
+				return new Vector3((float)(System.Math.Cos(x) * System.Math.Sin(y)), (float)-System.Math.Sin(x), (float)(System.Math.Cos(x) * System.Math.Cos(y)));
+			}
+		}
 		public Vector3 lossyScale => parent_ == null ? localScale : Vector3.Scale(parent_.lossyScale, localScale);
 		public Vector3 position
 		{
