@@ -461,6 +461,7 @@ namespace UnityEngine
 		{
 			null => "none",
 			Material m => m.name + (m.mainTexture is null ? "" : " (" + m.mainTexture.name + ")"),
+			GameObject g when !g.activeSelf => g.name + " (inactive)",
 			Object o => o.name,
 			Array a => "[" + string.Join(", ", a.Cast<object>().Select(Describe)) + "]",
 			IFormattable f => f.ToString(null, CultureInfo.InvariantCulture),
