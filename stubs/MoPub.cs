@@ -30,7 +30,8 @@ namespace MIVEFEN.MoPubLib
 		public static void RequestInterstitial() { NextFrame(() => { interstitialReady = Fill; (Fill ? InterstitialReceivedEvent : InterstitialReceiveFailedEvent)?.Invoke(); }); }
 		public static void RequestRewardedVideo() { NextFrame(() => { videoReady = Fill; (Fill ? RewardedVideoReceivedEvent : RewardedVideoReceiveFailedEvent)?.Invoke(); }); }
 
-		protected static void NextFrame(System.Action a) { int frame = Host.frameCount; System.Action h = null; h = () => { if (Host.frameCount == frame) return; Host.EveryFrame -= h; a(); }; Host.EveryFrame += h; }
+		// EveryFrame runs at a frame's start, and a handler added meanwhile waits for the next one.
+		protected static void NextFrame(System.Action a) { System.Action h = null; h = () => { Host.EveryFrame -= h; a(); }; Host.EveryFrame += h; }
 
 		public static void CreateStandardBanner()
 		{
