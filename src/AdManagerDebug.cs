@@ -128,6 +128,7 @@ public class AdManagerDebug : MonoBehaviour {
 		if(GUI.Button(new Rect(buttonX, buttonY += btnSpacing, btnW, btnH), "Show Interstitial"))
                {
                         interstitialDelay  = inGameInterstitialDelay;
+                        timeToShowAd = interstitialDelay;
                         // The invoke is named by string, so SetDelay can cancel it with
                         // CancelInvoke using the same name.
                         Invoke("ShowInterstitialAfterDelay", interstitialDelay);

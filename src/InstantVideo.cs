@@ -93,7 +93,7 @@ public class InstantVideo : MonoBehaviour
 		isVisible = true;
 		iTween.Stop(gameObject);
 		
-		iTween.MoveTo(gameObject, iTween.Hash("position", targetAnchor.transform.localPosition, 
+		iTween.MoveTo(gameObject, iTween.Hash("position", targetAnchor.transform.localPosition, "islocal", true, 
 		                                      		"time", 1.0f, 
 		                                      		"easetype", iTween.EaseType.easeOutBack, 
 		                                      		"oncompletetarget", gameObject, 
@@ -134,7 +134,7 @@ public class InstantVideo : MonoBehaviour
 		{
 			iTween.Stop(gameObject);
 			
-			iTween.MoveTo(gameObject, iTween.Hash("position", initPos, 
+			iTween.MoveTo(gameObject, iTween.Hash("position", initPos, "islocal", true, 
 			                                      "time", 1.0f, 
 			                                      "easetype", iTween.EaseType.easeInBack, 
 			                                      "oncompletetarget", gameObject, 

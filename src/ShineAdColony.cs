@@ -21,6 +21,7 @@ public class ShineAdColony : MonoBehaviour {
 
 	public void StopShining()
 	{
+		stop = true;
 		CancelInvoke("StartShining");
 	}
 

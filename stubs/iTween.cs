@@ -1,4 +1,4 @@
-// Stands in for the iTween tweening library: MoveTo (local position) and FadeTo (material alpha), linear over time.
+// Stands in for the iTween tweening library: MoveTo (world position, or local with islocal) and FadeTo (material alpha), linear over time.
 using System.Collections;
 using UnityEngine;
 
@@ -9,7 +9,7 @@ public class iTween : MonoBehaviour
 	Hashtable args;
 	float time, elapsed, fromAlpha, toAlpha;
 	Vector3 from, to;
-	bool fade;
+	bool fade, local;
 
 	public static Hashtable Hash(params object[] a)
 	{
@@ -29,7 +29,8 @@ public class iTween : MonoBehaviour
 	public static void MoveTo(GameObject target, Hashtable h)
 	{
 		iTween tw = Add(target, h);
-		tw.from = target.transform.localPosition;
+		tw.local = h["islocal"] is true;
+		tw.from = tw.local ? target.transform.localPosition : target.transform.position;
 		tw.to = (Vector3)h["position"];
 	}
 
@@ -51,7 +52,8 @@ public class iTween : MonoBehaviour
 		elapsed += Time.deltaTime;
 		float k = time > 0f ? Mathf.Min(1f, elapsed / time) : 1f;
 		if (fade) { Color c = renderer.material.color; c.a = Mathf.Lerp(fromAlpha, toAlpha, k); renderer.material.color = c; }
-		else transform.localPosition = Vector3.Lerp(from, to, k);
+		else if (local) transform.localPosition = Vector3.Lerp(from, to, k);
+		else transform.position = Vector3.Lerp(from, to, k);
 		if (k < 1f) return;
 		enabled = false;
 		Destroy(this);

@@ -257,6 +257,7 @@ public class ServiceTests
 	public void PromoSlidesInWithAnAdPlaysTheVideoAndComesBack()
 	{
 		Run.Start(setup: () => AdManager200.Fill = true);
+		Run.Find("Promo").transform.position = new Vector3(1, 0, 0);
 		var glow = Run.Find("Glow").GetComponent<Renderer>().material;
 		Run.Commands("wait 1");
 		Assert.InRange(glow.color.a, 0.9f, 1f);
@@ -274,6 +275,13 @@ public class ServiceTests
 		Assert.Equal(7, PromoX(), 3);
 		Run.Commands("net off");
 		Assert.Equal(10, PromoX());
+		// Stopped during a pass, the shine ends that pass and starts no other.
+		var shine = Run.Find<ShineAdColony>("Shine1");
+		var progress = shine.GetComponent<Renderer>().material;
+		while (progress.GetFloat("_Progress") < 0) Run.Commands("wait 0.1");
+		shine.StopShining();
+		Run.Commands("wait 1.1");
+		for (int i = 0; i < 35; i++, Run.Commands("wait 0.1")) Assert.Equal(-0.4f, progress.GetFloat("_Progress"));
 	}
 
 	[Fact]

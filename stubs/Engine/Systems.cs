@@ -143,6 +143,8 @@ namespace UnityEngine
 		// The frames are simulated, so a request is given up to its timeout to finish within one.
 		public bool isDone => request.Wait(TimeSpan.FromSeconds(11));
 		public float progress => request.IsCompleted ? 1 : 0;
+		// The request holds nothing native here; the shared client stays.
+		public void Dispose() { }
 	}
 
 	public static class Debug

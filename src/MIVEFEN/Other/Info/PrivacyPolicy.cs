@@ -138,6 +138,7 @@ public class PrivacyPolicy : MonoBehaviour
                 callback(false);
             else
                 callback(true);
+            www.Dispose();
         }
 
 
@@ -178,6 +179,7 @@ public class PrivacyPolicy : MonoBehaviour
                 callback(www.error, true);
             else
                 callback(www.text, false);
+            www.Dispose();
         }
 
 
