@@ -5,13 +5,12 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
+using static Run;
 
 public class MenuTests
 {
 	static readonly string[] screens = { "MainPane", "CarSelectPane", "TrackSelectPane", "ControlsPopup", "OptionsPage", "CreditsPage", "ExitOverlay", "StorePage", "GpsPopup", "NoNetPopup" };
-	static bool On(string name) => Run.Find(name) != null;
 	static void Screens(string shown) => Assert.Equal(shown, string.Join(" ", screens.Where(On)));
-	static string Text(string name) => Run.Find<TextMesh>(name).text;
 	static string MatOf(string name) => Run.Find<Renderer>(name).material.name;
 	static bool Overlay => Run.Find<Renderer>("LoadingOverlay").enabled;
 

@@ -1,11 +1,10 @@
 // Jobs 13-18: the race scene, reached through the menu as a player does.
 using UnityEngine;
 using Xunit;
+using static Run;
 
 public class RaceTests
 {
-	static string Text(string name) => Run.Find<TextMesh>(name).text;
-	static bool On(string name) => Run.Find(name) != null;
 	static string Add(string s, string c) => s.EndsWith(c) ? s : s + c;
 	static Transform Car => Run.Find("PlayerCar(Clone)").transform;
 	static UIControl UI => UIControl.instance;

@@ -52,5 +52,7 @@ public static class Run
 
 	public static GameObject Find(string name) => Host.Find(name);
 	public static T Find<T>(string name) => Host.Find(name).GetComponent<T>();
+	public static bool On(string name) => Find(name) != null;
+	public static string Text(string name) => Find<TextMesh>(name).text;
 	public static bool Logged(string text) => Output.ToString().Contains(text);
 }

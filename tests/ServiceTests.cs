@@ -11,12 +11,11 @@ using MIVEFEN.Rater.Implementation;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Run;
 
 public class ServiceTests
 {
 	static int Count(string s) => Regex.Matches(Run.Output.ToString(), Regex.Escape(s)).Count;
-	static bool On(string name) => Run.Find(name) != null;
-	static string Label(string name) => Run.Find<TextMesh>(name).text;
 	static float PromoX() => Run.Find("InstantVideo").transform.localPosition.x;
 	static void ExitRace() => Run.Commands("tap MenuButton", "tap ConfirmExitButton", "wait 0.1");
 
@@ -289,12 +288,12 @@ public class ServiceTests
 	{
 		Run.Start("AdDebug", () => AdManager200.Fill = true);
 		Run.Commands("click Delay -5", "click Delay +5", "click Delay +5");
-		Assert.Equal("00:10", Label("AdShowDelay"));
+		Assert.Equal("00:10", Text("AdShowDelay"));
 		Run.Commands("click Delay -5", "wait 0.1");
-		Assert.Equal("00:05", Label("TimeToShow"));
+		Assert.Equal("00:05", Text("TimeToShow"));
 		Run.Commands("click Show Interstitial", "wait 2.1");
-		Assert.Equal("00:02", Label("TimeSinceLastTouch"));
-		Assert.Equal("00:02", Label("TimeToShow"));
+		Assert.Equal("00:02", Text("TimeSinceLastTouch"));
+		Assert.Equal("00:02", Text("TimeToShow"));
 		Run.Commands("click Delay +5", "wait 6");
 		Assert.False(Run.Logged("interstitial shown"));
 		Run.Commands("click Show Interstitial", "wait 9.9");
@@ -302,6 +301,6 @@ public class ServiceTests
 		Run.Commands("wait 0.2");
 		Assert.True(Run.Logged("ad: in-game interstitial shown"));
 		for (int i = 0; i < 13; i++) Run.Commands("click Delay +5");
-		Assert.Equal("01:15", Label("AdShowDelay"));
+		Assert.Equal("01:15", Text("AdShowDelay"));
 	}
 }
