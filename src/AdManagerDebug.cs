@@ -39,7 +39,6 @@ public class AdManagerDebug : MonoBehaviour {
 	private int seconds = 0;
 	private string minutesStr = "";
 	private string secondsStr = "";
-	private string allLevelTimeStr = "";
 	private float timeToShowAd = 0f;
     private bool showClicked = false;
 	
@@ -242,8 +241,7 @@ public class AdManagerDebug : MonoBehaviour {
 			secondsStr = "0" + seconds.ToString();
 		else secondsStr = seconds.ToString();
 		
-		allLevelTimeStr = minutesStr + ":" + secondsStr;
-		return allLevelTimeStr;
+		return minutesStr + ":" + secondsStr;
 	}
 
     /// <summary>

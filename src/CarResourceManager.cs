@@ -56,7 +56,7 @@ public class CarResourceManager : MonoBehaviour {
 		car.Init(carID, carInfo.name);
 		
 		// Set Textures from Packs
-		Material bodyMatInst = (Material)Object.Instantiate (baseBodyMat);
+		Material bodyMatInst = Object.Instantiate (baseBodyMat);
 		// The skin index is used unchecked, so it must be within the pack's skins array.
 		bodyMatInst.mainTexture = resourcePack.skins [carInfo.skin];
 		if(Global.raceData.trackInfo.track == TrackInfo.Track.Canyon)
@@ -64,7 +64,7 @@ public class CarResourceManager : MonoBehaviour {
 			bodyMatInst.SetTexture("_Cube", canyonCubemap);
 		}
 		
-		Material wheelMatInst = (Material)Object.Instantiate (baseWheelMat);
+		Material wheelMatInst = Object.Instantiate (baseWheelMat);
 		wheelMatInst.mainTexture = resourcePack.skins [carInfo.skin]; 
 		
 		MeshRenderer[] carMeshRenders = car.GetComponentsInChildren<MeshRenderer>();

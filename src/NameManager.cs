@@ -42,15 +42,11 @@ public static class NameManager {
 	
 	public static string GetRandomName() {
 		string name;
-		Queue<string> used;
-		string pickedName;
 		// Rerolls while the pick is among the last five names. The Count < baseNames.Length check
 		// stops this looping forever when there are too few names to avoid repeats.
 		do {
-			used = lastUsedNames;
-			pickedName = baseNames.GetRandom();
-			name = pickedName;
-		} while(used.Contains(pickedName) && 
+			name = baseNames.GetRandom();
+		} while(lastUsedNames.Contains(name) && 
 			lastUsedNames.Count < baseNames.Length);
 		lastUsedNames.Enqueue(name);
 		// Keeps only the five most recent names.

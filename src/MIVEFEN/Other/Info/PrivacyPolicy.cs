@@ -47,7 +47,6 @@ public class PrivacyPolicy : MonoBehaviour
 
         public Vector2 scrollRectSize; //temp variable
         public Vector2 scrollrectPosition; //temp variable
-        private float tempValue; //temp variable
 
         private RectTransform[] paragraphsObjs;
 
@@ -194,7 +193,7 @@ public class PrivacyPolicy : MonoBehaviour
             contentRect.gameObject.SetActive(true);
             for (var i = 0; i < data.Length; i++)
             {
-                var o = Instantiate(paragraphPrefab) as GameObject;
+                var o = Instantiate(paragraphPrefab);
                 var p = o.GetComponent<Text>();
                 p.text = data[i];
                 o.transform.SetParent(contentRect, false);
@@ -231,7 +230,6 @@ public class PrivacyPolicy : MonoBehaviour
 
             // Scroll limits are half the content height either way; reaching one moves the visible
             // window by one paragraph.
-            tempValue = -(scrollRectSize.y / 2);
             //Order of this lines count!
             if (scrollrectPosition.y >= scrollRectSize.y / 2) //1 row max
                 if (currentMax < paragraphsObjs.Length - 1)
