@@ -7,7 +7,7 @@ using MIVEFEN.Other.Info;
 /// </summary>
 public class PrivacyPolicyExample : MonoBehaviour
 {
-    private bool brik;
+    private bool closed;
 
     private void Awake()
     {
@@ -18,7 +18,7 @@ public class PrivacyPolicyExample : MonoBehaviour
 
     private IEnumerator Start()
     {
-        while (brik == false)
+        while (closed == false)
             yield return null;
     }
 
@@ -32,6 +32,6 @@ public class PrivacyPolicyExample : MonoBehaviour
     private void OnClose(bool b)
     {
         PrivacyPolicy.onClosed -= OnClose;
-        brik = true;
+        closed = true;
     }
 }
