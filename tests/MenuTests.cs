@@ -1,4 +1,4 @@
-// Menu-side jobs (DESIGN.md 1, 4, 5, 6, 19-23) through the scenes as example/ builds them.
+// The menu side, through the scenes as example/ builds them.
 using System;
 using System.IO;
 using System.Linq;

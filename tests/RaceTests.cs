@@ -1,4 +1,4 @@
-// Jobs 13-18: the race scene, reached through the menu as a player does.
+// The race scene, reached through the menu as a player does.
 using UnityEngine;
 using Xunit;
 using static Run;

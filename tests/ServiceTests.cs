@@ -1,4 +1,4 @@
-// Jobs 2, 3 and 7 to 12: loader example, privacy consent, rankings, store, ads, rate-us prompt, promo, ad debug screen.
+// The loader example, privacy consent, rankings, store, ads, rate-us prompt, promo, ad debug screen.
 using System.IO;
 using System.Linq;
 using System.Net;
